@@ -1,9 +1,10 @@
+using System.Configuration;
+
 namespace Pen_Utilities.Properties
 {
-    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
+    internal sealed partial class Settings : ApplicationSettingsBase
     {
-        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        private static Settings defaultInstance = (Settings)Synchronized(new Settings());
 
         public static Settings Default
         {
@@ -13,13 +14,13 @@ namespace Pen_Utilities.Properties
             }
         }
 
-        [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("localhost")]
+        [ApplicationScopedSetting]
+        [DefaultSettingValue("localhost")]
         public string Hostname
         {
             get
             {
-                return ((string)(this["Hostname"]));
+                return (string)this["Hostname"];
             }
         }
     }
