@@ -22,6 +22,12 @@ namespace Pen_Utilities.Tests
             return "/media/pen-utilities-test-" + Guid.NewGuid().ToString("N");
         }
 
+        private static void Mount(string mountPoint, string options)
+        {
+            Mounts.Add("/dev/sdx " + mountPoint + " vfat " + options + ",relatime 0 0");
+            WriteMtab();
+        }
+
         private static void WriteMtab()
         {
             File.WriteAllLines(Mtab + ".new", Mounts);
@@ -49,11 +55,10 @@ namespace Pen_Utilities.Tests
         public void PenPluggedInIsListedAndLeavesWhenPulledOut()
         {
             CheckedListBox penList = ShowForm();
-            string pen = NewPen(), readOnly = NewPen(), fixedDisk = "/mnt/pen-utilities-test-" + Guid.NewGuid().ToString("N");
-            Mounts.Add("/dev/sdx2 " + readOnly + " vfat ro,relatime 0 0");
-            Mounts.Add("/dev/sdx3 " + fixedDisk + " ext4 rw,relatime 0 0");
-            Mounts.Add("/dev/sdx1 " + pen + " vfat rw,relatime 0 0");
-            WriteMtab();
+            string pen = NewPen(), readOnly = NewPen(), fixedDisk = NewPen().Replace("/media/", "/mnt/");
+            Mount(readOnly, "ro");
+            Mount(fixedDisk, "rw");
+            Mount(pen, "rw");
 
             Assert.True(WaitFor(() => penList.Items.Contains(pen)));
             Assert.False(penList.Items.Contains(readOnly));
@@ -62,6 +67,53 @@ namespace Pen_Utilities.Tests
             Mounts.RemoveAt(Mounts.Count - 1);
             WriteMtab();
             Assert.True(WaitFor(() => !penList.Items.Contains(pen)));
+        }
+
+        [Fact]
+        public void PensMountedBeforeStartAreListed()
+        {
+            string pen = NewPen(), readOnly = NewPen(), fixedDisk = NewPen().Replace("/media/", "/mnt/");
+            Mount(readOnly, "ro");
+            Mount(fixedDisk, "rw");
+            Mount(pen, "rw");
+
+            CheckedListBox penList = ShowForm();
+
+            Assert.True(penList.Items.Contains(pen));
+            Assert.False(penList.Items.Contains(readOnly));
+            Assert.False(penList.Items.Contains(fixedDisk));
+        }
+
+        [Fact]
+        public void CleanErasesOnlyTheCheckedPen()
+        {
+            string cleaned = NewPen(), kept = NewPen();
+            try
+            {
+                foreach (string pen in new[] { cleaned, kept })
+                {
+                    Directory.CreateDirectory(Path.Combine(pen, "folder"));
+                    File.WriteAllText(Path.Combine(pen, "file.txt"), "data");
+                    File.WriteAllText(Path.Combine(pen, "folder", "file.txt"), "data");
+                    Mount(pen, "rw");
+                }
+                CheckedListBox penList = ShowForm();
+                penList.SetItemChecked(penList.Items.IndexOf(cleaned), true);
+
+                ((Button)penList.FindForm().Controls.Find("button1", true)[0]).PerformClick();
+
+                Assert.False(Directory.Exists(cleaned));
+                Assert.False(penList.Items.Contains(cleaned));
+                Assert.True(File.Exists(Path.Combine(kept, "file.txt")));
+                Assert.True(File.Exists(Path.Combine(kept, "folder", "file.txt")));
+                Assert.True(penList.Items.Contains(kept));
+            }
+            finally
+            {
+                foreach (string pen in new[] { cleaned, kept })
+                    if (Directory.Exists(pen))
+                        Directory.Delete(pen, true);
+            }
         }
     }
 }

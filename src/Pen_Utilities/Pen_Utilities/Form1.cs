@@ -24,6 +24,9 @@ namespace Pen_Utilities
 
                 ObjectQuery OQ = new WqlObjectQuery("SELECT * FROM Win32_LogicalDisk");
                 ManagementObjectSearcher MOS = new ManagementObjectSearcher(MS, OQ);
+                foreach (ManagementBaseObject disk in MOS.Get())
+                    if (disk["DriveType"].ToString() == "2" && disk["Access"].ToString() == "3")
+                        PenList.Items.Add((string)disk["Caption"]);
 
                 ManagementEventWatcher w = new ManagementEventWatcher(
                     new EventQuery("SELECT * FROM __InstanceCreationEvent WITHIN 1 WHERE TargetInstance isa \"Win32_LogicalDisk\""));
@@ -74,7 +77,7 @@ namespace Pen_Utilities
 
         private void button1_Click(object sender, EventArgs e)
         {
-            foreach(string name in PenList.SelectedItems.Cast<string>().ToList())
+            foreach(string name in PenList.CheckedItems.Cast<string>().ToList())
             {
                 try
                 {
