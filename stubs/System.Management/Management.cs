@@ -1,5 +1,5 @@
-// Stand-in for WMI (System.Management), which is Windows-only: it reaches no other
-// machine and knows only Win32_LogicalDisk, read from this machine's mount table.
+// Stand-in for WMI (System.Management): it reaches no other machine and knows only
+// Win32_LogicalDisk, read from this machine's mount table.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -76,8 +76,6 @@ namespace System.Management
             foreach (string line in File.ReadAllLines(mtab))
             {
                 string[] fields = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                if (fields.Length < 4)
-                    continue;
                 string caption = Regex.Replace(fields[1], @"\\([0-7]{3})",
                     m => ((char)Convert.ToInt32(m.Groups[1].Value, 8)).ToString());
                 bool removable = caption.StartsWith("/media/") || caption.StartsWith("/run/media/");
@@ -117,7 +115,7 @@ namespace System.Management
 
         public void Start()
         {
-            int within = int.Parse(Regex.Match(query.QueryString, @"WITHIN\s+(\d+)", RegexOptions.IgnoreCase).Groups[1].Value);
+            int within = int.Parse(Regex.Match(query.QueryString, @"WITHIN\s+(\d+)").Groups[1].Value);
             bool creation = query.QueryString.Contains("__InstanceCreationEvent");
             var searcher = new ManagementObjectSearcher(null, null);
             List<ManagementBaseObject> before = searcher.Get();
