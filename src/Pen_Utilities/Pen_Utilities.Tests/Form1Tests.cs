@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -49,6 +50,28 @@ namespace Pen_Utilities.Tests
                 Thread.Sleep(50);
             }
             return condition();
+        }
+
+        [Fact]
+        public void UnreachableHostnameIsShownAtStart()
+        {
+            Properties.Settings.Default["Hostname"] = "otherhost";
+            bool shown = false;
+            var timer = new System.Windows.Forms.Timer { Enabled = true };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    shown = true;
+                    box.Close();
+                }
+            };
+
+            ShowForm();
+
+            timer.Stop();
+            Properties.Settings.Default.Reload();
+            Assert.True(shown);
         }
 
         [Fact]
