@@ -78,7 +78,7 @@ namespace System.Management
                 string[] fields = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 string caption = Regex.Replace(fields[1], @"\\([0-7]{3})",
                     m => ((char)Convert.ToInt32(m.Groups[1].Value, 8)).ToString());
-                bool removable = caption.StartsWith("/media/") || caption.StartsWith("/run/media/");
+                bool removable = caption.StartsWith("/media/");
                 disks.Add(new ManagementBaseObject(new Dictionary<string, object>
                 {
                     { "Caption", caption },
