@@ -25,7 +25,7 @@ namespace Pen_Utilities
                 ObjectQuery OQ = new WqlObjectQuery("SELECT * FROM Win32_LogicalDisk");
                 ManagementObjectSearcher MOS = new ManagementObjectSearcher(MS, OQ);
                 foreach (ManagementBaseObject disk in MOS.Get())
-                    if (disk["DriveType"].ToString() == "2" && disk["Access"].ToString() == "3")
+                    if (disk["DriveType"].ToString() == "2" && disk["Access"]?.ToString() == "3")
                         PenList.Items.Add((string)disk["Caption"]);
 
                 ManagementEventWatcher w = new ManagementEventWatcher(
@@ -49,14 +49,14 @@ namespace Pen_Utilities
         {
             ManagementBaseObject test = (ManagementBaseObject)e.NewEvent["TargetInstance"];
 
-            if(test["DriveType"].ToString()=="2" && test["Access"].ToString()=="3")
-                PenList.Items.Add((string)test["Caption"]);
+            if(test["DriveType"].ToString()=="2" && test["Access"]?.ToString()=="3")
+                BeginInvoke(new Action(() => PenList.Items.Add((string)test["Caption"])));
         
         }
 
         void mgmtevntwatchr_EventArrived(object sender, EventArrivedEventArgs e)
         {
-            PenList.Items.Remove((string)((ManagementBaseObject)e.NewEvent["TargetInstance"])["Caption"]);
+            BeginInvoke(new Action(() => PenList.Items.Remove((string)((ManagementBaseObject)e.NewEvent["TargetInstance"])["Caption"])));
         }
 
         private void delete_folder(string name)
