@@ -125,7 +125,7 @@ namespace Pen_Utilities.Tests
 
                 ((Button)penList.FindForm().Controls.Find("button1", true)[0]).PerformClick();
 
-                Assert.False(Directory.Exists(cleaned));
+                Assert.Empty(Directory.GetFileSystemEntries(cleaned));
                 Assert.False(penList.Items.Contains(cleaned));
                 Assert.True(File.Exists(Path.Combine(kept, "file.txt")));
                 Assert.True(File.Exists(Path.Combine(kept, "folder", "file.txt")));

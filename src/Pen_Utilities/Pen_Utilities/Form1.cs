@@ -71,7 +71,7 @@ namespace Pen_Utilities
             {
                 delete_folder(dir);
             }
-            if(!Application.ExecutablePath.StartsWith(name))
+            if(!PenList.Items.Contains(name) && !Application.ExecutablePath.StartsWith(name))
                 Directory.Delete(name);
         }
 
@@ -84,7 +84,7 @@ namespace Pen_Utilities
                     delete_folder(name);
                     PenList.Items.Remove(name);
                 }
-                catch(IOException ex)
+                catch(Exception ex)
                 {
                     MessageBox.Show("Exception: " + ex.Source + ": " + ex.Message + ":\n\n" + ex.StackTrace);
                 }
