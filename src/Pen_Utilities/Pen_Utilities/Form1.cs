@@ -30,12 +30,12 @@ namespace Pen_Utilities
 
                 ManagementEventWatcher w = new ManagementEventWatcher(
                     new EventQuery("SELECT * FROM __InstanceCreationEvent WITHIN 1 WHERE TargetInstance isa \"Win32_LogicalDisk\""));
-                w.EventArrived += new EventArrivedEventHandler(mgmtevntwatchr2_EventArrived);
+                w.EventArrived += new EventArrivedEventHandler(DiskAdded_EventArrived);
                 w.Start();
 
                 ManagementEventWatcher w2 = new ManagementEventWatcher(
                     new EventQuery("SELECT * FROM __InstanceDeletionEvent WITHIN 1 WHERE TargetInstance isa \"Win32_LogicalDisk\""));
-                w2.EventArrived += new EventArrivedEventHandler(mgmtevntwatchr_EventArrived);
+                w2.EventArrived += new EventArrivedEventHandler(DiskRemoved_EventArrived);
                 w2.Start();
 
             }
@@ -45,16 +45,16 @@ namespace Pen_Utilities
 		    }
         }
 
-        void mgmtevntwatchr2_EventArrived(object sender, EventArrivedEventArgs e)
+        void DiskAdded_EventArrived(object sender, EventArrivedEventArgs e)
         {
-            ManagementBaseObject test = (ManagementBaseObject)e.NewEvent["TargetInstance"];
+            ManagementBaseObject disk = (ManagementBaseObject)e.NewEvent["TargetInstance"];
 
-            if(test["DriveType"].ToString()=="2" && test["Access"]?.ToString()=="3")
-                BeginInvoke(new Action(() => PenList.Items.Add((string)test["Caption"])));
+            if(disk["DriveType"].ToString()=="2" && disk["Access"]?.ToString()=="3")
+                BeginInvoke(new Action(() => PenList.Items.Add((string)disk["Caption"])));
         
         }
 
-        void mgmtevntwatchr_EventArrived(object sender, EventArrivedEventArgs e)
+        void DiskRemoved_EventArrived(object sender, EventArrivedEventArgs e)
         {
             BeginInvoke(new Action(() => PenList.Items.Remove((string)((ManagementBaseObject)e.NewEvent["TargetInstance"])["Caption"])));
         }
