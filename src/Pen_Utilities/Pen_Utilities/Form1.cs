@@ -26,7 +26,7 @@ namespace Pen_Utilities
                 ManagementObjectSearcher MOS = new ManagementObjectSearcher(MS, OQ);
                 foreach (ManagementBaseObject disk in MOS.Get())
                     if (disk["DriveType"].ToString() == "2" && disk["Access"]?.ToString() == "3")
-                        PenList.Items.Add((string)disk["Caption"]);
+                        PenList.Items.Add(disk["Caption"]);
 
                 ManagementEventWatcher w = new ManagementEventWatcher(
                     new EventQuery("SELECT * FROM __InstanceCreationEvent WITHIN 1 WHERE TargetInstance isa \"Win32_LogicalDisk\""));
@@ -50,13 +50,13 @@ namespace Pen_Utilities
             ManagementBaseObject disk = (ManagementBaseObject)e.NewEvent["TargetInstance"];
 
             if(disk["DriveType"].ToString()=="2" && disk["Access"]?.ToString()=="3")
-                BeginInvoke(new Action(() => PenList.Items.Add((string)disk["Caption"])));
+                BeginInvoke(new Action(() => PenList.Items.Add(disk["Caption"])));
         
         }
 
         void DiskRemoved_EventArrived(object sender, EventArrivedEventArgs e)
         {
-            BeginInvoke(new Action(() => PenList.Items.Remove((string)((ManagementBaseObject)e.NewEvent["TargetInstance"])["Caption"])));
+            BeginInvoke(new Action(() => PenList.Items.Remove(((ManagementBaseObject)e.NewEvent["TargetInstance"])["Caption"])));
         }
 
         private void delete_folder(string name)
